@@ -46,7 +46,7 @@ namespace PrineRen
                     mark.transform.position = Vector3.SmoothDamp(mark.transform.position, nearestAI.transform.position, ref velocity, 0.01f);
                     AxisLookAt(lookAtObj.transform, nearestAI.position, Vector3.forward);
                     distanceNearest = Vector3.Distance(player.position, nearestAI.transform.position);
-                    muzzleToTarget = Vector3.Angle(player.transform.forward, nearestAI.transform.position);
+                    muzzleToTarget = Vector3.Angle(player.transform.forward, nearestAI.transform.position - player.position);
                 }
             }
             AxisLookAt(mark.transform, lookAtObj.transform.position, Vector3.forward);
@@ -58,7 +58,7 @@ namespace PrineRen
 
                 for (int i = 0; i < currentAI.Count; i++)
                 {
-                    if (currentAI[i] != null && Vector3.Angle(muzzle.transform.forward,currentAI[i].transform.position) < 15)
+                    if (currentAI[i] != null && Vector3.Angle(muzzle.transform.forward,currentAI[i].transform.position - muzzle.transform.position) < 15)
                     {
                         TargetsInSight.Add(currentAI[i]);
                     }                 
