@@ -194,14 +194,22 @@ public class GearTests : Scene
         Assert.Equal(0f, item.objectToEnable.transform.localEulerAngles.y);
     }
 
-    static void AssertFollowsHead(dynamic follow, FVRPhysicalObject item)
+    // The follow-head scripts differ only in the item's type.
+    static void AssertFollowsHead<T>(System.Func<GameObject, FVRPhysicalObject> item) where T : Component
     {
+        dynamic follow = Make<T>(f =>
+        {
+            dynamic d = f;
+            d.mainObj = (dynamic)item(f.gameObject);
+            d.staticGEO = Go("static", f.gameObject);
+            d.movingGEO = Go("moving", f.gameObject);
+        });
         Run();
         Assert.True(follow.staticGEO.activeSelf && !follow.movingGEO.activeSelf);
-        Slot(item);
+        Slot(follow.mainObj);
         Run();
         Assert.True(follow.movingGEO.activeSelf && !follow.staticGEO.activeSelf);
-        Slot(item, false);
+        Slot(follow.mainObj, false);
         Run();
         Assert.True(follow.staticGEO.activeSelf && !follow.movingGEO.activeSelf);
     }
@@ -209,24 +217,12 @@ public class GearTests : Scene
     [Fact]
     public void FollowHeadShowsMovingGeometryOnlyInAPlayerSlot()
     {
-        FollowHeadOnSloted follow = Make<FollowHeadOnSloted>(f =>
-        {
-            f.mainObj = f.gameObject.AddComponent<FVRPhysicalObject>();
-            f.staticGEO = Go("static", f.gameObject);
-            f.movingGEO = Go("moving", f.gameObject);
-        });
-        AssertFollowsHead(follow, follow.mainObj);
+        AssertFollowsHead<FollowHeadOnSloted>(g => g.AddComponent<FVRPhysicalObject>());
     }
 
     [Fact]
     public void FollowHeadAttachShowsMovingGeometryOnlyInAPlayerSlot()
     {
-        FollowHeadOnSlotedAttach follow = Make<FollowHeadOnSlotedAttach>(f =>
-        {
-            f.mainObj = f.gameObject.AddComponent<FVRFireArmAttachment>();
-            f.staticGEO = Go("static", f.gameObject);
-            f.movingGEO = Go("moving", f.gameObject);
-        });
-        AssertFollowsHead(follow, follow.mainObj);
+        AssertFollowsHead<FollowHeadOnSlotedAttach>(g => g.AddComponent<FVRFireArmAttachment>());
     }
 }

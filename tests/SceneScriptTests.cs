@@ -131,7 +131,7 @@ public class SceneScriptTests : Scene
         spin.Forward = false;
         spin.Up = spin.Right = true;
         Run();
-        Vector3 expected = Quaternion.Euler(0f, 0f, 30f) * Quaternion.AngleAxis(10f, Vector3.up) * Quaternion.AngleAxis(10f, Vector3.right) * Vector3.forward;
+        Vector3 expected = Quaternion.AngleAxis(30f, Vector3.forward) * Quaternion.AngleAxis(10f, Vector3.up) * Quaternion.AngleAxis(10f, Vector3.right) * Vector3.forward;
         Assert.Equal(0f, Vector3.Distance(expected, spin.transform.forward), 4);
     }
 

@@ -41,7 +41,7 @@ namespace FistVR
         public void OnPowerupUse(PowerupType type) { PowerupsUsed.Add(type); }
     }
 
-    public enum PowerupType { Health, Regen, Speed, Strength }
+    public enum PowerupType { Health, Regen, Speed }
     public enum PowerUpIntensity { High, Medium, Low }
     public enum PowerUpDuration { Full, Short, Long }
 

@@ -24,7 +24,7 @@ namespace UnityEngine.AI
         Vector3 target;
         public float speed = 3.5f, stoppingDistance;
 
-        public Vector3 destination { get { return hasDestination ? target : transform.position; } set { SetDestination(value); } }
+        public Vector3 destination { get { return hasDestination ? target : transform.position; } }
         public float remainingDistance { get { return hasDestination ? Vector3.Distance(transform.position, target) : 0f; } }
 
         public bool SetDestination(Vector3 point)

@@ -11,7 +11,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         bool playing, paused;
-        public AudioClip clip;
         public float volume = 1f;
         public bool isPlaying { get { return playing && !paused; } }
         public void Play() { playing = true; paused = false; }
@@ -122,7 +121,7 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Environment", "AgentBody" };
+        static readonly string[] names = { "Default", "Environment", "AgentBody" };
         public int value;
         public static implicit operator int(LayerMask mask) { return mask.value; }
         public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }

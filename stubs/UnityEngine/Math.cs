@@ -72,8 +72,6 @@ namespace UnityEngine
             }
             return output;
         }
-
-        public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
     public struct Quaternion
@@ -108,8 +106,6 @@ namespace UnityEngine
         {
             return AngleAxis(e.y, Vector3.up) * AngleAxis(e.x, Vector3.right) * AngleAxis(e.z, Vector3.forward);
         }
-
-        public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
 
         // +Z toward forward, +Y as near to up as it can be.
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
@@ -159,8 +155,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random source = new System.Random();
-        public static void InitState(int seed) { source = new System.Random(seed); }
+        static readonly System.Random source = new System.Random();
         public static float Range(float min, float max) { return min + (max - min) * (float)source.NextDouble(); }
 
         public static Vector3 insideUnitSphere
