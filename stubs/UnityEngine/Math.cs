@@ -142,7 +142,7 @@ namespace UnityEngine
 
         // Angles read back in [0, 360).
         internal static Vector3 Wrap(Vector3 e) { return new Vector3(Wrap(e.x), Wrap(e.y), Wrap(e.z)); }
-        static float Wrap(float a) { a %= 360f; return a < 0f ? (a + 360f) % 360f : a; }
+        static float Wrap(float a) { a %= 360f; return a < 0f ? (a + 360f) % 360f : a + 0f; }
     }
 
     public static class Mathf
