@@ -1,4 +1,4 @@
-// The survival items as their prefabs wire them, for the example and the tests.
+// The survival items and the hand models as their prefabs wire them, for the example and the tests.
 using FistVR;
 using PrineRen;
 using UnityEngine;
@@ -55,5 +55,25 @@ public static class Prefabs
             b.audioPour = Part("AudioPour", b.gameObject);
             b.audioDrink = Part("AudioDrink", b.gameObject);
         });
+    }
+
+    // A hand model: its Animator sits on a child.
+    static Transform Model(string name, GameObject parent)
+    {
+        GameObject model = Part(name, parent);
+        Part("Hand", model).AddComponent<Animator>();
+        return model.transform;
+    }
+
+    // HandFollowing is internal, so the prefab's object is returned.
+    public static GameObject HandModels()
+    {
+        return Rig.Spawn<HandFollowing>("HandModels", h =>
+        {
+            h.handAnimaControName_Gun = "Gun";
+            h.handAnimaControName_Mag = "Mag";
+            h._ZuoShouWeiZhi = Model("LeftHandModel", h.gameObject);
+            h._YouShouWeiZhi = Model("RightHandModel", h.gameObject);
+        }).gameObject;
     }
 }

@@ -69,23 +69,10 @@ public class PropTests : Scene
         Assert.Equal(21, Object.FindObjectsOfType<ParticleSystem>().Length);
     }
 
-    static Transform Model()
-    {
-        GameObject model = Go("handModel");
-        Go("rig", model).AddComponent<Animator>();
-        return model.transform;
-    }
-
     [Fact]
     public void HandModelsFollowTheHandsOrWhatTheyHold()
     {
-        HandFollowing follow = Make<HandFollowing>(h =>
-        {
-            h.handAnimaControName_Gun = "Gun";
-            h.handAnimaControName_Mag = "Mag";
-            h._ZuoShouWeiZhi = Model();
-            h._YouShouWeiZhi = Model();
-        });
+        HandFollowing follow = Prefabs.HandModels().GetComponent<HandFollowing>();
         Run();
         Animator left = follow._ZuoShouWeiZhi.GetComponentInChildren<Animator>(), right = follow._YouShouWeiZhi.GetComponentInChildren<Animator>();
         Assert.Equal(Rig.Left.transform.position, follow._ZuoShouWeiZhi.position);
