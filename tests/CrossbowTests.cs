@@ -143,7 +143,7 @@ public class CrossbowTests : Scene
         Turn(arrow.laddersight, 70f);
         Run();
         Assert.True(arrow.knots.activeSelf);
-        Turn(arrow.laddersight, 0f);
+        for (int i = 0; i < 7; i++) arrow.laddersight.transform.Rotate(Vector3.right, -10f);
         Run();
         Assert.False(arrow.knots.activeSelf || arrow.tlight.activeSelf);
     }
@@ -192,7 +192,7 @@ public class CrossbowTests : Scene
     {
         MultipleUseArrow arrow = Arrow();
         arrow.transform.position = new Vector3(0f, 2f, 0f);
-        Turn(arrow.laddersight, 90f);
+        arrow.laddersight.transform.Rotate(Vector3.right, 90f);
         arrow.AttachToMount(Go("bow").AddComponent<FVRFireArmAttachmentMount>());
         Run(2);
         Assert.True(arrow.IsRopeFree && arrow.FakeRopeLength.activeSelf);

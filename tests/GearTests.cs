@@ -81,6 +81,9 @@ public class GearTests : Scene
         Slot(ear.mainOBJ);
         Run();
         Assert.True(ear.whole.activeSelf);
+        Object.Destroy(ear.gameObject);
+        Run();
+        Assert.Equal(1f, AudioListener.volume);
     }
 
     [Fact]
@@ -98,6 +101,9 @@ public class GearTests : Scene
         Assert.Equal(1.5f, AudioListener.volume);
         Settings.OnSosiggunFired(null);
         Assert.Equal(400f, ear.alf.cutoffFrequency);
+        Object.Destroy(ear.gameObject);
+        Run();
+        Assert.Equal(1f, AudioListener.volume);
     }
 
     [Fact]
@@ -122,6 +128,11 @@ public class GearTests : Scene
         set.gameObject.SendMessage("OnTriggerExit", sensor);
         Run();
         Assert.False(set.whole.activeSelf);
+        set.alf.cutoffFrequency = 500f;
+        Object.Destroy(set.gameObject);
+        Run();
+        Settings.OnShotFired(null);
+        Assert.Equal(500f, set.alf.cutoffFrequency);
     }
 
     [Fact]
@@ -144,6 +155,10 @@ public class GearTests : Scene
         Run(1, 30f);
         Assert.True(ToxicGasFramework.PlayerBlindness._isAMaskEquipped);
         Assert.Same(mask, filter.curMount);
+        filter.DetachFromMount();
+        Run();
+        Assert.False(ToxicGasFramework.PlayerBlindness._isAMaskEquipped);
+        filter.AttachToMount(mask);
         Run(1, 30f);
         Assert.False(ToxicGasFramework.PlayerBlindness._isAMaskEquipped);
         Assert.Empty(mask.AttachmentsList);

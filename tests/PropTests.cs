@@ -133,7 +133,7 @@ public class PropTests : Scene
         Assert.True(far.transform.parent == null && far.RootRigidbody.useGravity);
         near.BeginInteraction(Rig.Left);
         area.gameObject.SendMessage("OnTriggerExit", near.GetComponent<Collider>());
-        Assert.True(near.RootRigidbody.useGravity && !near.RootRigidbody.isKinematic);
+        Assert.True(near.transform.parent == null && near.RootRigidbody.useGravity && !near.RootRigidbody.isKinematic);
     }
 
     [Fact]
@@ -157,14 +157,16 @@ public class PropTests : Scene
         livery.bead.transform.localPosition = new Vector3(2f, 0f, 0f);
         Turn(pick.Rot, 350f);
         keep.Comp.SetActive(false);
-        Turn(keep.Rot, 0f, 20f);
+        Turn(keep.Rot, 0f, 355f);
         swap.disable.SetActive(false);
         Run();
         Assert.True(livery.rend.material == livery.m3 && livery.rend2.material == livery.m3);
         Assert.True(pick.Comp2.activeSelf && !pick.Comp.activeSelf && swap.enable.activeSelf && keep.Comp.activeSelf);
         livery.bead.transform.localPosition = new Vector3(3f, 0f, 0f);
+        Turn(keep.Rot, 0f, 20f);
         Run();
         Assert.Same(livery.m4, livery.rend.material);
+        Assert.False(keep.Comp.activeSelf);
     }
 
     [Fact]
@@ -203,7 +205,7 @@ public class PropTests : Scene
         Run();
         Assert.True(guitar.song.isPlaying);
         Assert.False(guitar.resetvolume.activeSelf);
-        Turn(guitar.reset, 15f);
+        Turn(guitar.reset, 20f);
         Turn(guitar.resetvolume, 10f);
         Run();
         Assert.Equal(0.6f, guitar.song.volume, 4);

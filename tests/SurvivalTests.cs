@@ -57,9 +57,9 @@ public class SurvivalTests : Scene
     {
         HungryAndThirsty meter = Prefabs.Meter();
         meter.levelOfThirsty = 0f;
+        meter.levelOfHungry = 5f;
         Run();
-        Assert.True(meter.heartBeat.activeSelf);
-        Assert.False(meter.hungryStomach.activeSelf);
+        Assert.True(meter.heartBeat.activeSelf && meter.hungryStomach.activeSelf);
         Assert.Equal(99.9f, Rig.Body.Health, 3);
         Rig.Body.Health = 0f;
         Run();
@@ -129,7 +129,10 @@ public class SurvivalTests : Scene
         bottle.transform.position = new Vector3(1f, 1f, 1f);
         Run();
         Assert.Equal(98.5f, bottle.lquidLeft);
-        Assert.True(bottle.psWater.isPlaying && bottle.audioPour.activeSelf);
+        Assert.True(bottle.psWater.isPlaying && bottle.audioPour.activeSelf && !bottle.audioDrink.activeSelf);
+        bottle.transform.position = new Vector3(0f, 1.3f, 0f);
+        Run();
+        Assert.False(bottle.psWater.isPlaying || bottle.audioPour.activeSelf);
         bottle.dis.SetActive(false);
         Run();
         Assert.False(bottle.psWater.isPlaying || bottle.audioPour.activeSelf || bottle.audioDrink.activeSelf);

@@ -94,6 +94,10 @@ public class TargetTests : Scene
         sight.player.localEulerAngles = new Vector3(0f, 20f, 0f);
         Run(60);
         Assert.True(Vector3.Distance(sight.mark.transform.position, ahead.transform.position) > 1f);
+        Assert.False(sight.laser.IsOn || sight.mark.activeSelf);
+        sight.player.localEulerAngles = Vector3.zero;
+        Run();
+        Assert.True(sight.laser.IsOn);
     }
 
     [Fact]

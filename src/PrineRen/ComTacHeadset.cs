@@ -97,8 +97,10 @@ namespace PrineRen
 
         }
 
-
-
-
+        void OnDestroy()
+        {
+            FistVR.GM.CurrentSceneSettings.ShotFiredEvent -= new FVRSceneSettings.ShotFired(this.OnShotFired);
+            AudioListener.volume = soundvolumeNorm;
+        }
     }
 }

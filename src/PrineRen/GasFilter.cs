@@ -1,7 +1,8 @@
 /*
  * A suppressor-type attachment used as a mask filter. While INTERF is active and enabled, it adds
  * up time and marks a mask as equipped. Once the whole elapsed minutes reach minutesleft, it
- * detaches itself and becomes a free, falling rigidbody, and the mask flag is cleared.
+ * detaches itself and becomes a free, falling rigidbody, and the mask flag is cleared; taking it
+ * off the mask clears the flag too.
  */
 using UnityEngine;
 using BepInEx;
@@ -21,6 +22,7 @@ namespace PrineRen
         public bool isUsed = false;
         public float minutesleft = 5f;
         public Rigidbody RB;
+        private bool isEquipped = false;
 
 
         // Start is called before the first frame update
@@ -48,6 +50,7 @@ namespace PrineRen
                         isUsed = true;
                     }
                     ToxicGasFramework.PlayerBlindness._isAMaskEquipped = true;
+                    isEquipped = true;
                     
                     
                 }
@@ -62,6 +65,12 @@ namespace PrineRen
                     RB.useGravity = true;
 
                 }
+            }
+            else if (isEquipped)
+            {
+                // Taken off the mask: only the filter that set the flag clears it.
+                ToxicGasFramework.PlayerBlindness._isAMaskEquipped = false;
+                isEquipped = false;
             }
 
         }

@@ -165,11 +165,11 @@ namespace PrineRen
 					hungryStomach.SetActive(true);
 					isHealed = false;
 				}
-				if (levelOfHungry > 0f)
+				if (levelOfHungry >= 10f)
                 {
 					hungryStomach.SetActive(false);
 				}
-				if (levelOfThirsty > 0f)
+				if (levelOfThirsty >= 10f)
                 {
 					heartBeat.SetActive(false);
                 }

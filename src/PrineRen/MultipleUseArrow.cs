@@ -1,11 +1,11 @@
 /*
- * Drives an arrow-shaped attachment whose mode is set by the local X angle of laddersight. At 0
- * both indicators are off. Between 25 and 65 tlight is shown, and the unmounted arrow explodes
- * once it has passed 45 speed and then slowed below 40. At exactly 90 knots is shown and the rope
- * logic runs. Leaving the mount frees the rope and starts a throw, FVRUpdate hangs a fake rope
- * straight down before the throw, LateUpdate wraps the rope around obstacles each frame in flight,
- * and OnCollisionEnter with static Environment geometry lands it. ClearRopeLengths resets all rope
- * state.
+ * Drives an arrow-shaped attachment whose mode is set by the local X angle of laddersight. Within
+ * a degree of 0 both indicators are off. Between 25 and 65 tlight is shown, and the unmounted arrow
+ * explodes once it has passed 45 speed and then slowed below 40. Within a degree of 90 knots is
+ * shown and the rope logic runs. Leaving the mount frees the rope and starts a throw, FVRUpdate
+ * hangs a fake rope straight down before the throw, LateUpdate wraps the rope around obstacles
+ * each frame in flight, and OnCollisionEnter with static Environment geometry lands it.
+ * ClearRopeLengths resets all rope state.
  */
 using System;
 using System.Collections.Generic;
@@ -112,9 +112,9 @@ namespace PrineRen
 				}
 				m_hasBeenThrown = false;
 			}
-			// Angles between 0 and 25, between 65 and 90, or above 90 match no branch, so the
-			// previous mode stays in place.
-			if (laddersight.transform.localEulerAngles.x == 0)
+			// Angles between 1 and 25, between 65 and 89, or from 91 to 359 match no branch, so
+			// the previous mode stays in place.
+			if (laddersight.transform.localEulerAngles.x < 1 || laddersight.transform.localEulerAngles.x > 359)
 			{
 				isGrap = false;
 				knots.SetActive(false);
@@ -127,7 +127,7 @@ namespace PrineRen
 				knots.SetActive(false);
 				tlight.SetActive(true);
 			}
-			if (laddersight.transform.localEulerAngles.x == 90)
+			if (Mathf.Abs(laddersight.transform.localEulerAngles.x - 90) < 1)
 			{
 				isGrap = false;
 				knots.SetActive(true);
@@ -206,7 +206,7 @@ namespace PrineRen
 				m_hasBeenThrown = true;
 			}
 
-			if (laddersight.transform.localEulerAngles.x == 90)
+			if (Mathf.Abs(laddersight.transform.localEulerAngles.x - 90) < 1)
 			{
 				// Before a throw the fake rope hangs down from RopePoint and is scaled on Z to the
 				// hit distance, e.g. 3.2 for ground 3.2 below, or 200 when nothing is hit within
@@ -239,7 +239,7 @@ namespace PrineRen
 
 		public void LateUpdate()
 		{
-			if (laddersight.transform.localEulerAngles.x == 90)
+			if (Mathf.Abs(laddersight.transform.localEulerAngles.x - 90) < 1)
 			{
 				// In flight, cast from the arrow back to the latest anchor; any obstacle in
 				// between becomes a new anchor.
@@ -308,7 +308,7 @@ namespace PrineRen
 		public override void OnCollisionEnter(Collision col)
 		{
 			base.OnCollisionEnter(col);
-			if (laddersight.transform.localEulerAngles.x == 90)
+			if (Mathf.Abs(laddersight.transform.localEulerAngles.x - 90) < 1)
 			{
 				// Landing needs rope mode, a thrown rope that has not landed, and a hit on an
 				// object with no rigidbody on the Environment layer.

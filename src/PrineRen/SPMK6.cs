@@ -31,6 +31,11 @@ namespace PrineRen
 
         void Update()
         {
+            if (nearestAI != null)
+            {
+                distanceNearest = Vector3.Distance(player.position, nearestAI.transform.position);
+                muzzleToTarget = Vector3.Angle(player.transform.forward, nearestAI.transform.position - player.position);
+            }
             if (currentAI == null || nearestAI == null || distanceNearest > 100 || muzzleToTarget > 10)
             {
                 laser.TurnOff();
@@ -38,15 +43,13 @@ namespace PrineRen
                 mark.transform.localPosition = new Vector3(0, 0, 0);
                 lookAtObj.transform.localEulerAngles = new Vector3(0, 0, 0);
             }
-            if (nearestAI != null)
+            else
             {
                 {
                     laser.TurnOn();
                     mark.SetActive(true);
                     mark.transform.position = Vector3.SmoothDamp(mark.transform.position, nearestAI.transform.position, ref velocity, 0.01f);
                     AxisLookAt(lookAtObj.transform, nearestAI.position, Vector3.forward);
-                    distanceNearest = Vector3.Distance(player.position, nearestAI.transform.position);
-                    muzzleToTarget = Vector3.Angle(player.transform.forward, nearestAI.transform.position - player.position);
                 }
             }
             AxisLookAt(mark.transform, lookAtObj.transform.position, Vector3.forward);
@@ -64,7 +67,7 @@ namespace PrineRen
                     }                 
                 }
 
-                for (int i = 0; i < currentAI.Count; i++)
+                for (int i = currentAI.Count - 1; i >= 0; i--)
                 {
                     if (currentAI[i] == null)
                     {

@@ -45,7 +45,7 @@ namespace PrineRen
 				Rigidbody component = gameObject.GetComponent<Rigidbody>();
 				if (component != null)
 				{
-					gameObject.transform.SetParent(parent.transform);
+					gameObject.transform.SetParent(null);
 					component.useGravity = true;
 					component.isKinematic = false;
 				}

@@ -93,6 +93,7 @@ namespace PrineRen
         {
             FistVR.GM.CurrentSceneSettings.ShotFiredEvent -= new FVRSceneSettings.ShotFired(this.OnShotFired);
             FistVR.GM.CurrentSceneSettings.SosiggunFiredEvent -= new FVRSceneSettings.SosiggunFired(this.OnSosigGunFired);
+            AudioListener.volume = soundvolumeNorm;
         }
     }
 }

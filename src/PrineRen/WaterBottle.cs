@@ -101,6 +101,8 @@ namespace PrineRen
                         {
                             lquidLeft -= 0.5f;
                             audioDrink.SetActive(true);
+                            psWater.Stop();
+                            audioPour.SetActive(false);
                             if (hAt != null)
                             {
 
@@ -123,6 +125,7 @@ namespace PrineRen
                             lquidLeft-=1;
                             psWater.Play();
                             audioPour.SetActive(true);
+                            audioDrink.SetActive(false);
                         }
                         if (lquidLeft <= 0)
                         {

@@ -22,7 +22,7 @@ namespace PrineRen
 		// Update is called once per frame
 		void Update()
 		{
-			if (Rot.transform.localEulerAngles.y > 10f) if (Rot.transform.localEulerAngles.y < -10f)
+			if (Rot.transform.localEulerAngles.y > 10f) if (Rot.transform.localEulerAngles.y < 350f)
 				{
 					Comp.SetActive(false);
 					return;

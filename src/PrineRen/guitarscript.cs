@@ -35,9 +35,6 @@ namespace PrineRen
             if (reset.transform.localEulerAngles.x > 15)
             {
                 resetvolume.SetActive(true);
-                // Zeroed every frame while reset is past 15, so the volume taken from resetvolume
-                // stays at 1.
-                resetvolume.transform.localEulerAngles = new Vector3(0, 0, 0);
                 if (resetvolume.transform.localEulerAngles.x > 25)
                 {
                     resetvolume.transform.localEulerAngles = new Vector3(25, 0, 0);

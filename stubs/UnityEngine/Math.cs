@@ -151,6 +151,7 @@ namespace UnityEngine
         public const float Rad2Deg = (float)(180.0 / Math.PI);
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Math.Clamp(t, 0f, 1f); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
+        public static float Abs(float f) { return Math.Abs(f); }
     }
 
     public static class Random
