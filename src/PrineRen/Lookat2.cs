@@ -72,11 +72,11 @@ namespace PrineRen
 		private void AxisLookAt(Transform tr_self, Vector3 lookPos, Vector3 directionAxis)
 		{
 			Quaternion rotation = tr_self.rotation;
-			Vector3 vector = lookPos - tr_self.position;
-			Vector3 vector2 = tr_self.rotation * directionAxis;
-			Vector3 axis = Vector3.Cross(vector2, vector).normalized;
-			float num = Vector3.Angle(vector2, vector);
-			tr_self.rotation = Quaternion.AngleAxis(num, axis) * rotation;
+			Vector3 lookAtAxis = lookPos - tr_self.position;
+			Vector3 facingAxis = tr_self.rotation * directionAxis;
+			Vector3 axis = Vector3.Cross(facingAxis, lookAtAxis).normalized;
+			float angle = Vector3.Angle(facingAxis, lookAtAxis);
+			tr_self.rotation = Quaternion.AngleAxis(angle, axis) * rotation;
 			tr_self.localEulerAngles = new Vector3(tr_self.localEulerAngles.x, tr_self.localEulerAngles.y, 0f);
 		}
 
@@ -88,13 +88,13 @@ namespace PrineRen
 			if (objects.Count > 0 && objects[0] != null)
 			{
 				result = objects[0].transform;
-				float num = Vector3.Distance(player.position, objects[0].transform.position);
+				float distance = Vector3.Distance(player.position, objects[0].transform.position);
 				for (int i = 1; i < objects.Count; i++)
 				{
-					float num2 = Vector3.Distance(player.position, objects[i].transform.position);
-					if (num > num2)
+					float distance2 = Vector3.Distance(player.position, objects[i].transform.position);
+					if (distance > distance2)
 					{
-						num = num2;
+						distance = distance2;
 						result = objects[i].transform;
 					}
 				}
