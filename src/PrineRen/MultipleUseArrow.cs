@@ -180,9 +180,9 @@ namespace PrineRen
 			finalRopePoints.Clear();
 			if (m_ropeLengths.Count > 0)
 			{
-				for (int num = m_ropeLengths.Count - 1; num >= 0; num--)
+				for (int i = m_ropeLengths.Count - 1; i >= 0; i--)
 				{
-					UnityEngine.Object.Destroy(m_ropeLengths[num]);
+					UnityEngine.Object.Destroy(m_ropeLengths[i]);
 				}
 				m_ropeLengths.Clear();
 			}
@@ -245,42 +245,42 @@ namespace PrineRen
 				// between becomes a new anchor.
 				if (IsRopeFree && m_hasBeenThrown && !m_hasLanded)
 				{
-					Vector3 position = RopePoint.position;
-					Vector3 vector = currentRopePoint - position;
-					if (Physics.Raycast(position, vector.normalized, out m_hit, vector.magnitude, LM_Grapple))
+					Vector3 ropeStart = RopePoint.position;
+					Vector3 toAnchor = currentRopePoint - ropeStart;
+					if (Physics.Raycast(ropeStart, toAnchor.normalized, out m_hit, toAnchor.magnitude, LM_Grapple))
 					{
 						// The wrap point sits 0.025 off the surface along its normal, so later
 						// casts toward it do not stop on that same surface.
-						Vector3 vector2 = m_hit.point + m_hit.normal * 0.025f;
-						Vector3 vector3 = vector2 - currentRopePoint;
+						Vector3 wrapPoint = m_hit.point + m_hit.normal * 0.025f;
+						Vector3 segment = wrapPoint - currentRopePoint;
 						// The segment starts at the new anchor, faces the previous one and is
 						// scaled on Z to the distance between them.
-						GameObject gameObject = UnityEngine.Object.Instantiate(RopeLengthPrefab, vector2, Quaternion.LookRotation(-vector3, Vector3.up));
-						gameObject.transform.localScale = new Vector3(1f, 1f, vector3.magnitude);
-						FVRHandGrabPoint fVRHandGrabPoint = null;
+						GameObject ropeLength = UnityEngine.Object.Instantiate(RopeLengthPrefab, wrapPoint, Quaternion.LookRotation(-segment, Vector3.up));
+						ropeLength.transform.localScale = new Vector3(1f, 1f, segment.magnitude);
+						FVRHandGrabPoint previousGrabPoint = null;
 						if (m_ropeLengths.Count > 0)
 						{
-							fVRHandGrabPoint = m_ropeLengths[m_ropeLengths.Count - 1].GetComponent<FVRHandGrabPoint>();
+							previousGrabPoint = m_ropeLengths[m_ropeLengths.Count - 1].GetComponent<FVRHandGrabPoint>();
 						}
-						FVRHandGrabPoint component = gameObject.GetComponent<FVRHandGrabPoint>();
-						m_ropeLengths.Add(gameObject);
+						FVRHandGrabPoint grabPoint = ropeLength.GetComponent<FVRHandGrabPoint>();
+						m_ropeLengths.Add(ropeLength);
 						// Chains grab points both ways: the previous segment's base points to this
 						// one and this one's end points back.
-						if (fVRHandGrabPoint != null && component != null)
+						if (previousGrabPoint != null && grabPoint != null)
 						{
-							fVRHandGrabPoint.ConnectedGrabPoint_Base = component;
-							component.ConnectedGrabPoint_End = fVRHandGrabPoint;
+							previousGrabPoint.ConnectedGrabPoint_Base = grabPoint;
+							grabPoint.ConnectedGrabPoint_End = previousGrabPoint;
 						}
 						FakeRopeLength.SetActive(false);
-						finalRopePoints.Add(vector2);
-						currentRopePoint = vector2;
+						finalRopePoints.Add(wrapPoint);
+						currentRopePoint = wrapPoint;
 					}
 					else
 					{
 						// With no obstacle, the fake rope stretches from the arrow to the latest
 						// anchor.
-						FakeRopeLength.transform.rotation = Quaternion.LookRotation(vector, Vector3.up);
-						FakeRopeLength.transform.localScale = new Vector3(1f, 1f, vector.magnitude);
+						FakeRopeLength.transform.rotation = Quaternion.LookRotation(toAnchor, Vector3.up);
+						FakeRopeLength.transform.localScale = new Vector3(1f, 1f, toAnchor.magnitude);
 						FakeRopeLength.SetActive(true);
 					}
 				}
@@ -319,22 +319,22 @@ namespace PrineRen
 					// Freezing the body holds the rope end in place until BeginInteraction
 					// releases it.
 					base.RootRigidbody.isKinematic = true;
-					Vector3 vector = RopePoint.position - currentRopePoint;
+					Vector3 segment = RopePoint.position - currentRopePoint;
 					// The last segment runs from RopePoint to the latest anchor, and RopePoint
 					// then becomes the final anchor.
-					GameObject gameObject = UnityEngine.Object.Instantiate(RopeLengthPrefab, RopePoint.position, Quaternion.LookRotation(-vector, Vector3.up));
-					gameObject.transform.localScale = new Vector3(1f, 1f, vector.magnitude);
-					FVRHandGrabPoint fVRHandGrabPoint = null;
+					GameObject ropeLength = UnityEngine.Object.Instantiate(RopeLengthPrefab, RopePoint.position, Quaternion.LookRotation(-segment, Vector3.up));
+					ropeLength.transform.localScale = new Vector3(1f, 1f, segment.magnitude);
+					FVRHandGrabPoint previousGrabPoint = null;
 					if (m_ropeLengths.Count > 0)
 					{
-						fVRHandGrabPoint = m_ropeLengths[m_ropeLengths.Count - 1].GetComponent<FVRHandGrabPoint>();
+						previousGrabPoint = m_ropeLengths[m_ropeLengths.Count - 1].GetComponent<FVRHandGrabPoint>();
 					}
-					FVRHandGrabPoint component = gameObject.GetComponent<FVRHandGrabPoint>();
-					m_ropeLengths.Add(gameObject);
-					if (fVRHandGrabPoint != null && component != null)
+					FVRHandGrabPoint grabPoint = ropeLength.GetComponent<FVRHandGrabPoint>();
+					m_ropeLengths.Add(ropeLength);
+					if (previousGrabPoint != null && grabPoint != null)
 					{
-						fVRHandGrabPoint.ConnectedGrabPoint_Base = component;
-						component.ConnectedGrabPoint_End = fVRHandGrabPoint;
+						previousGrabPoint.ConnectedGrabPoint_Base = grabPoint;
+						grabPoint.ConnectedGrabPoint_End = previousGrabPoint;
 					}
 					currentRopePoint = RopePoint.position;
 					finalRopePoints.Add(currentRopePoint);
