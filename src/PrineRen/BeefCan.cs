@@ -52,8 +52,8 @@ namespace PrineRen
 				}
 				if (canLid.transform.localEulerAngles.x > 45)
 				{
-					Vector3 vector = GM.CurrentPlayerBody.Head.transform.position + GM.CurrentPlayerBody.Head.transform.up * -0.2f;
-					if (Vector3.Distance(transform.position, vector) <= 0.2f)
+					Vector3 mouthPosition = GM.CurrentPlayerBody.Head.transform.position + GM.CurrentPlayerBody.Head.transform.up * -0.2f;
+					if (Vector3.Distance(transform.position, mouthPosition) <= 0.2f)
 					{
 						if (!isEated)
                         {

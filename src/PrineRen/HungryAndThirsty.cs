@@ -59,7 +59,7 @@ namespace PrineRen
         {
         }
 
-        public void PowerUp(FVRPlayerBody fVRPlayerBody)
+        public void PowerUp(FVRPlayerBody playerBody)
         {
 			GM.CurrentSceneSettings.OnPowerupUse(put);
 			GM.CurrentPlayerBody.ActivatePower(put, pui, pud, false, false, -1f);
@@ -72,13 +72,13 @@ namespace PrineRen
 			pb = UnityEngine.Object.FindObjectOfType<FVRPlayerBody>();
 			textH.text = "H:" + (int)levelOfHungry;
 			textT.text = "T:" + (int)levelOfThirsty;
-			Vector3 position1 = GM.CurrentPlayerBody.LeftHand.transform.position;
+			Vector3 leftHandPosition = GM.CurrentPlayerBody.LeftHand.transform.position;
 			// Within 0.1 of the left hand the text is turned 90 degrees on X.
-			if (Vector3.Distance(transform.position, position1) <= 0.1f)
+			if (Vector3.Distance(transform.position, leftHandPosition) <= 0.1f)
             {
 				textsRot.transform.localEulerAngles = new Vector3(90f, 0f, 0f);
 			}
-			if (Vector3.Distance(transform.position, position1) > 0.1f)
+			if (Vector3.Distance(transform.position, leftHandPosition) > 0.1f)
 			{
 				textsRot.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
 			}

@@ -13,41 +13,41 @@ namespace PrineRen
 		public GameObject parent;
 		private void OnTriggerStay(Collider other)
 		{
-			GameObject gameObject = other.gameObject;
-			FVRPhysicalObject fVRPhysicalObject = gameObject.GetComponent<FVRPhysicalObject>();
+			GameObject otherObject = other.gameObject;
+			FVRPhysicalObject physicalObject = otherObject.GetComponent<FVRPhysicalObject>();
 			// Excluding parent stops the holder from parenting itself.
-			if (fVRPhysicalObject != null && gameObject != parent && fVRPhysicalObject.QBSlotType == FVRQuickBeltSlot.QuickbeltSlotType.Standard && !fVRPhysicalObject.m_isHeld && fVRPhysicalObject.m_quickbeltSlot == null)
+			if (physicalObject != null && otherObject != parent && physicalObject.QBSlotType == FVRQuickBeltSlot.QuickbeltSlotType.Standard && !physicalObject.m_isHeld && physicalObject.m_quickbeltSlot == null)
 			{
-				float num = Vector3.Distance(fVRPhysicalObject.transform.position, GM.CurrentPlayerBody.LeftHand.transform.position);
-				float num2 = Vector3.Distance(fVRPhysicalObject.transform.position, GM.CurrentPlayerBody.RightHand.transform.position);
+				float leftHandDistance = Vector3.Distance(physicalObject.transform.position, GM.CurrentPlayerBody.LeftHand.transform.position);
+				float rightHandDistance = Vector3.Distance(physicalObject.transform.position, GM.CurrentPlayerBody.RightHand.transform.position);
 				// Example: a magazine 0.2 from the left hand is captured; one 0.3 from both hands
 				// is left to fall.
-				if (num < 0.25f || num2 < 0.25f)
+				if (leftHandDistance < 0.25f || rightHandDistance < 0.25f)
 				{
-					Rigidbody component = gameObject.GetComponent<Rigidbody>();
-					if (component != null)
+					Rigidbody rigid = otherObject.GetComponent<Rigidbody>();
+					if (rigid != null)
 					{
-						gameObject.transform.SetParent(parent.transform);
-						component.useGravity = false;
-						component.isKinematic = true;
+						otherObject.transform.SetParent(parent.transform);
+						rigid.useGravity = false;
+						rigid.isKinematic = true;
 					}
 				}
 			}
 		}
 		private void OnTriggerExit(Collider other)
 		{
-			GameObject gameObject = other.gameObject;
-			FVRPhysicalObject fVRPhysicalObject = gameObject.GetComponent<FVRPhysicalObject>();
+			GameObject otherObject = other.gameObject;
+			FVRPhysicalObject physicalObject = otherObject.GetComponent<FVRPhysicalObject>();
 			// Only held objects are released, so a frozen object stays in place until it is pulled
 			// out by hand.
-			if (fVRPhysicalObject != null && gameObject != parent && fVRPhysicalObject.QBSlotType == FVRQuickBeltSlot.QuickbeltSlotType.Standard && fVRPhysicalObject.m_isHeld && fVRPhysicalObject.m_quickbeltSlot == null)
+			if (physicalObject != null && otherObject != parent && physicalObject.QBSlotType == FVRQuickBeltSlot.QuickbeltSlotType.Standard && physicalObject.m_isHeld && physicalObject.m_quickbeltSlot == null)
 			{
-				Rigidbody component = gameObject.GetComponent<Rigidbody>();
-				if (component != null)
+				Rigidbody rigid = otherObject.GetComponent<Rigidbody>();
+				if (rigid != null)
 				{
-					gameObject.transform.SetParent(null);
-					component.useGravity = true;
-					component.isKinematic = false;
+					otherObject.transform.SetParent(null);
+					rigid.useGravity = true;
+					rigid.isKinematic = false;
 				}
 			}
 		}

@@ -117,8 +117,8 @@ namespace PrineRen
 			{
 				// The bite point is 0.2 m below the head along the head's own up axis; since this
 				// runs only while Whole, the bite happens once.
-				Vector3 position = GM.CurrentPlayerBody.Head.transform.position + GM.CurrentPlayerBody.Head.transform.up * -0.2f;
-				if (Vector3.Distance(base.transform.position, position) < 0.15f)
+				Vector3 mouthPosition = GM.CurrentPlayerBody.Head.transform.position + GM.CurrentPlayerBody.Head.transform.up * -0.2f;
+				if (Vector3.Distance(base.transform.position, mouthPosition) < 0.15f)
 				{
 					SM.PlayGenericSound(AudEvent_Bite, base.transform.position);
 					CState = FlintlockPaperCartridge.CartridgeState.BitOpen;
@@ -142,22 +142,22 @@ namespace PrineRen
 				if (m_tickDownToSpit <= 0f)
 				{
 					m_tickingDownToSpit = false;
-					Vector3 position = GM.CurrentPlayerBody.Head.transform.position + GM.CurrentPlayerBody.Head.transform.up * -0.2f;
-					SM.PlayGenericSound(AudEvent_Spit, position);
-					GameObject obj = UnityEngine.Object.Instantiate(BitPart, position, UnityEngine.Random.rotation);
-					Rigidbody component = obj.GetComponent<Rigidbody>();
+					Vector3 mouthPosition = GM.CurrentPlayerBody.Head.transform.position + GM.CurrentPlayerBody.Head.transform.up * -0.2f;
+					SM.PlayGenericSound(AudEvent_Spit, mouthPosition);
+					GameObject bit = UnityEngine.Object.Instantiate(BitPart, mouthPosition, UnityEngine.Random.rotation);
+					Rigidbody bitRigid = bit.GetComponent<Rigidbody>();
 					// Throws forward at 2 to 4 m/s, plus a random unit-length drift so each spit
 					// scatters.
-					component.velocity = GM.CurrentPlayerBody.Head.forward * UnityEngine.Random.Range(2f, 4f) + UnityEngine.Random.onUnitSphere;
-					component.angularVelocity = UnityEngine.Random.onUnitSphere * UnityEngine.Random.Range(1f, 5f);
+					bitRigid.velocity = GM.CurrentPlayerBody.Head.forward * UnityEngine.Random.Range(2f, 4f) + UnityEngine.Random.onUnitSphere;
+					bitRigid.angularVelocity = UnityEngine.Random.onUnitSphere * UnityEngine.Random.Range(1f, 5f);
 				}
 			}
 			if (CState == FlintlockPaperCartridge.CartridgeState.BitOpen)
 			{
 				// An angle over 120° means the end opposite forward points more than 30° below
 				// horizontal, i.e. the open end is tipped down.
-				float num = Vector3.Angle(-base.transform.forward, Vector3.up);
-				if (num > 120f && numPowderChunksLeft > 0 && timeSinceSpawn > 0.04f)
+				float tipAngle = Vector3.Angle(-base.transform.forward, Vector3.up);
+				if (tipAngle > 120f && numPowderChunksLeft > 0 && timeSinceSpawn > 0.04f)
 				{
 					numPowderChunksLeft--;
 					timeSinceSpawn = 0f;
@@ -170,12 +170,12 @@ namespace PrineRen
 		{
 			// Measured to a point 0.1 m below the head in world space, not along the head's up
 			// axis as in the bite test.
-			float num = Vector3.Distance(transform.position, GM.CurrentPlayerBody.Head.transform.position + Vector3.up * -0.1f);
-			if (num >= 0.19)
+			float headDistance = Vector3.Distance(transform.position, GM.CurrentPlayerBody.Head.transform.position + Vector3.up * -0.1f);
+			if (headDistance >= 0.19)
 			{
 				isAlreadyInHeadRange = false;
 			}
-			if (num < 0.15)
+			if (headDistance < 0.15)
 			{
 				if (!isAlreadyInHeadRange)
 				{
