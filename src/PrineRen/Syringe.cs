@@ -109,10 +109,6 @@ namespace PrineRen
 		public override void UpdateInteraction(FVRViveHand hand)
 		{
 			base.UpdateInteraction(hand);
-			if (m_hasTriggeredUpSinceBegin)
-			{
-				float num = Vector3.Angle(-base.transform.forward, Vector3.up);
-			}
 			if (CState == FlintlockPaperCartridge.CartridgeState.Whole)
 			{
 				// The bite point is 0.2 m below the head along the head's own up axis; since this

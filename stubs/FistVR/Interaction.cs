@@ -23,7 +23,7 @@ namespace FistVR
 
     public class FVRInteractiveObject : MonoBehaviour
     {
-        public bool m_isHeld, m_hasTriggeredUpSinceBegin;
+        public bool m_isHeld;
         public FVRViveHand m_hand;
         public Transform PoseOverride_Touch;
         public bool IsHeld { get { return m_isHeld; } }
