@@ -1,6 +1,7 @@
 /*
  * Watches rot's local x angle. Crossing above 45 stops the song, and dropping below 45 cues it
- * from the start, paused. The is45 flag makes each crossing act only once rather than every frame.
+ * from the start, paused. The isUnder45 flag makes each crossing act only once rather than every
+ * frame.
  */
 using UnityEngine;
 using BepInEx;
@@ -12,7 +13,7 @@ namespace PrineRen
 
         public AudioSource song;
         public GameObject rot;
-        bool is45 = false;
+        bool isUnder45 = false;
 
         // Use this for initialization
         void Start()
@@ -21,23 +22,23 @@ namespace PrineRen
         }
         void over45()
         {
-            if (is45 == true)
+            if (isUnder45 == true)
             {
                 song.Stop();
             }
-            is45 = false;
+            isUnder45 = false;
         }
 
         void under45()
         {
-            if (is45 == false)
+            if (isUnder45 == false)
             {
                 // Play followed at once by Pause leaves the clip at its start but silent, ready to
                 // be resumed by UnPause.
                 song.Play();
                 song.Pause();
             }
-            is45 = true;
+            isUnder45 = true;
         }
 
         // Update is called once per frame
